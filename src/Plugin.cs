@@ -33,7 +33,7 @@ namespace RememberServerPasswordGamepadFix
     // Runs after RememberServerPassword's FejdStartup.SetupGui patch, so its
     // Quick Connect row already exists when it is linked into the menu.
     [HarmonyPatch(typeof(FejdStartup), nameof(FejdStartup.SetupGui))]
-    [HarmonyAfter("magicorp.valheim.rememberserverpassword")]
+    [HarmonyAfter(Plugin.TargetGuid)]
     static class SetupGuiPatch
     {
         static void Postfix(FejdStartup __instance) =>
