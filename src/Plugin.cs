@@ -77,7 +77,7 @@ namespace RememberServerPasswordGamepadFix
                 // Visuals are still copied to an inactive or non-interactable button. Linking is
                 // skipped for it, and also when it is already in the list, so a repeat SetupGui
                 // call never adds it twice.
-                if (quick == null || !quick.gameObject.activeSelf ||
+                if (!quick.gameObject.activeSelf ||
                     !quick.interactable || Array.IndexOf(menuButtons, quick) >= 0)
                     return;
 
