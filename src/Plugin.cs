@@ -1,6 +1,7 @@
 using BepInEx;
 using HarmonyLib;
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -104,7 +105,7 @@ namespace RememberServerPasswordGamepadFix
 
                 var keyboardUp = insertAfter >= 0 ? menuButtons[insertAfter] : null;
 
-                var ordered = new System.Collections.Generic.List<Button>(menuButtons);
+                var ordered = new List<Button>(menuButtons);
                 // Rows are ordered by height, so with no row above, insertAfter stays -1 and Quick
                 // Connect goes to index 0; the new array replaces m_menuButtons, so it must be
                 // written back.
